@@ -22,7 +22,7 @@ namespace AdapterStandIn
     public class Adapter : IDisposable
     {
         public const string Port = "/dev/ttyUSB0";
-        const string Firmware = "1.70", OwnAddress = "80EACA000001";
+        public const string Firmware = "1.70", OwnAddress = "80EACA000001";
         static readonly int[] Rates = { 1200, 2400, 4800, 9600, 14400, 19200, 38400, 57600, 115200, 230400, 256000 };
         const string RateIndexes = "0123456789A";
         enum Line { Rts, Dtr, Cts, Baud, Parity, StopBits }
@@ -93,7 +93,7 @@ namespace AdapterStandIn
             Connected = null;
         }
 
-        bool Ready => Powered && DateTime.Now >= busyUntil;
+        public bool Ready => Powered && DateTime.Now >= busyUntil;
 
         // The adapter hears and is heard only at its own baud rate and parity.
         bool LineMatches => GetLine(Line.Baud) == Rates[BaudIndex] && GetLine(Line.Parity) == Parity;
