@@ -17,7 +17,7 @@ test: build
 	  mono $(XUNIT) tests/bin/Release/net48/BLE_SPP_Config.Tests.dll -parallel none $(XUNIT_ARGS)
 
 run: build
-	trap 'kill $$(jobs -p) 2>/dev/null' EXIT; \
+	trap 'kill $$(jobs -p) 2>/dev/null; sleep 1; find /dev/ttyUSB0 -maxdepth 0 -lname "/dev/pts/*" -delete' EXIT; \
 	if [ -z "$$DISPLAY" ]; then Xvfb :99 -screen 0 1024x768x24 & export DISPLAY=:99; fi; \
 	mono stubs/AdapterStandIn/bin/Release/net48/AdapterStandIn.exe $(HARDWARE) $(DEVICES) & sleep 2; \
 	LD_PRELOAD=$(PRELOAD) mono src/bin/Release/net48/BLE_SPP_Config.exe
