@@ -119,7 +119,7 @@ namespace AdapterStandIn
                     bool rtsNow = GetLine(Line.Rts) != 0;
                     if (rtsNow && !rts) { rtsSince = DateTime.Now; rtsWasReady = Ready; }
                     // A short RTS pulse while ready asks for command mode.
-                    if (!rtsNow && rts && rtsWasReady && Ready && DateTime.Now - rtsSince < TimeSpan.FromSeconds(1))
+                    if (!rtsNow && rts && rtsWasReady && Ready && DateTime.Now - rtsSince < TimeSpan.FromSeconds(0.5))
                         Send("CMode On\r\n");
                     rts = rtsNow;
 
