@@ -27,8 +27,8 @@ namespace AdapterStandIn
         const string RateIndexes = "0123456789A";
         enum Line { Rts, Dtr, Cts, Baud, Parity, StopBits }
 
-        public readonly string Hardware;
-        public readonly List<Device> InRange;
+        readonly string Hardware;
+        readonly List<Device> InRange;
         public string Name, PassKey, Bond, ConnName;
         public int TxPower, BaudIndex, StopBits, Parity;
         public bool Central, Powered = true;
@@ -80,7 +80,7 @@ namespace AdapterStandIn
             }
         }
 
-        public void FactoryReset()
+        void FactoryReset()
         {
             Name = "TelriTra_SPP";
             PassKey = "000000";
