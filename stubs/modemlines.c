@@ -7,7 +7,6 @@
  * parity (0 none, 1 odd, 2 even) and stop bits. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
-#include <errno.h>
 #include <fcntl.h>
 #include <stdarg.h>
 #include <stdlib.h>
