@@ -109,27 +109,24 @@ namespace AdapterStandIn
             var buffer = new byte[256];
             while (!stopping)
             {
-                lock (this)
+                var due = later.Where(l => l.Key <= DateTime.Now).ToList();
+                foreach (var l in due) { later.Remove(l); l.Value(); }
+
+                if (GetLine(Line.Cts) != (Ready ? 1 : 0)) SetLine(Line.Cts, Ready ? 1 : 0);
+
+                bool rtsNow = GetLine(Line.Rts) != 0;
+                if (rtsNow && !rts) { rtsSince = DateTime.Now; rtsWasReady = Ready; }
+                // A short RTS pulse while ready asks for command mode.
+                if (!rtsNow && rts && rtsWasReady && Ready && DateTime.Now - rtsSince < TimeSpan.FromSeconds(0.5))
+                    Send("CMode On\r\n");
+                rts = rtsNow;
+
+                long n = read(master, buffer, (IntPtr)buffer.Length).ToInt64();
+                for (int i = 0; i < n && Ready && LineMatches; i++)
                 {
-                    var due = later.Where(l => l.Key <= DateTime.Now).ToList();
-                    foreach (var l in due) { later.Remove(l); l.Value(); }
-
-                    if (GetLine(Line.Cts) != (Ready ? 1 : 0)) SetLine(Line.Cts, Ready ? 1 : 0);
-
-                    bool rtsNow = GetLine(Line.Rts) != 0;
-                    if (rtsNow && !rts) { rtsSince = DateTime.Now; rtsWasReady = Ready; }
-                    // A short RTS pulse while ready asks for command mode.
-                    if (!rtsNow && rts && rtsWasReady && Ready && DateTime.Now - rtsSince < TimeSpan.FromSeconds(0.5))
-                        Send("CMode On\r\n");
-                    rts = rtsNow;
-
-                    long n = read(master, buffer, (IntPtr)buffer.Length).ToInt64();
-                    for (int i = 0; i < n && Ready && LineMatches; i++)
-                    {
-                        if (buffer[i] != '\r') { command.Append((char)buffer[i]); continue; }
-                        Answer(command.ToString());
-                        command.Clear();
-                    }
+                    if (buffer[i] != '\r') { command.Append((char)buffer[i]); continue; }
+                    Answer(command.ToString());
+                    command.Clear();
                 }
                 Thread.Sleep(2);
             }
