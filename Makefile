@@ -5,6 +5,7 @@ PRELOAD := $(CURDIR)/stubs/build/modemlines.so
 XUNIT := $(or $(NUGET_PACKAGES),$(HOME)/.nuget/packages)/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 export BLE_SPP_LINES ?= /tmp/ble-spp-lines
 HARDWARE ?= BTLE_SPP_V2
+FIRMWARE ?= 1.70
 DEVICES ?= Sensor-A,C47C8D6A1101,-58 Thermo,C47C8D6A1102,-71 Pumpe,C47C8D6A1103,-83
 
 build:
@@ -19,7 +20,7 @@ test: build
 run: build
 	trap 'kill $$(jobs -p) 2>/dev/null; sleep 1; find /dev/ttyUSB0 -maxdepth 0 -lname "/dev/pts/*" -delete' EXIT; \
 	if [ -z "$$DISPLAY" ]; then Xvfb :99 -screen 0 1024x768x24 & export DISPLAY=:99; fi; \
-	mono stubs/AdapterStandIn/bin/Release/net48/AdapterStandIn.exe $(HARDWARE) $(DEVICES) & sleep 2; \
+	mono stubs/AdapterStandIn/bin/Release/net48/AdapterStandIn.exe $(HARDWARE) $(FIRMWARE) $(DEVICES) & sleep 2; \
 	LD_PRELOAD=$(PRELOAD) mono src/bin/Release/net48/BLE_SPP_Config.exe
 
 .PHONY: build test run

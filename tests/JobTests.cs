@@ -66,7 +66,7 @@ namespace BLE_SPP_Config.Tests
             using (var adapter = new Adapter(Hardware, InRange))
             using (var w = Opened())
             {
-                Assert.Equal(Adapter.Firmware, w.Text("textBox_Firmware"));
+                Assert.Equal(adapter.Firmware, w.Text("textBox_Firmware"));
                 Assert.Equal(Hardware, w.Text("textBox_Hardware"));
                 Assert.Equal(Adapter.OwnAddress, w.Text("textBox_BDA"));
                 Assert.Equal(adapter.Name, w.Text("textBox_Name"));

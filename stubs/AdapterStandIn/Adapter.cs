@@ -3,7 +3,8 @@
 // commands as ../shared/adapter-protocol.md says. RTS, DTR, CTS and the line
 // settings the program set come through the file named by BLE_SPP_LINES,
 // which the preload library stubs/modemlines.c keeps on the program's side.
-// Its input, given at the start: the hardware version and the devices in range.
+// Its input, given at the start: the hardware and firmware versions and the
+// devices in range.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,8 +23,10 @@ namespace AdapterStandIn
     public class Adapter : IDisposable
     {
         public const string Port = "/dev/ttyUSB0";
-        public const string Firmware = "1.70", OwnAddress = "80EACA000001";
-        static readonly int[] Rates = { 1200, 2400, 4800, 9600, 14400, 19200, 38400, 57600, 115200, 230400, 256000 };
+        public const string OwnAddress = "80EACA000001";
+        public readonly string Firmware;
+        // Firmware 1.63, 1.64 and 1.65 know fewer baud rates (Main_Form.BD_Rates_for_diff_vers).
+        readonly int[] Rates;
         const string RateIndexes = "0123456789A";
         enum Line { Rts, Dtr, Cts, Baud, Parity, StopBits }
 
@@ -44,9 +47,13 @@ namespace AdapterStandIn
         readonly StringBuilder command = new StringBuilder();
         readonly List<KeyValuePair<DateTime, Action>> later = new List<KeyValuePair<DateTime, Action>>();
 
-        public Adapter(string hardware, IEnumerable<Device> inRange)
+        public Adapter(string hardware, IEnumerable<Device> inRange, string firmware = "1.70")
         {
             Hardware = hardware;
+            Firmware = firmware;
+            Rates = firmware == "1.64" ? new[] { 2400, 9600, 19200, 38400, 57600, 115200 }
+                : firmware == "1.63" || firmware == "1.65" ? new[] { 2400, 9600, 19200, 57600, 115200 }
+                : new[] { 1200, 2400, 4800, 9600, 14400, 19200, 38400, 57600, 115200, 230400, 256000 };
             InRange = inRange.ToList();
             FactoryReset();
 
@@ -71,11 +78,11 @@ namespace AdapterStandIn
 
         public static void Main(string[] args)
         {
-            var devices = args.Skip(1).Select(a => a.Split(','))
+            var devices = args.Skip(2).Select(a => a.Split(','))
                 .Select(d => new Device { Name = d[0], Address = d[1], Rssi = int.Parse(d[2]) });
-            using (var adapter = new Adapter(args[0], devices))
+            using (var adapter = new Adapter(args[0], devices, args[1]))
             {
-                Console.WriteLine("Adapter stand-in " + args[0] + " on " + Port + " (" + adapter.pts + ")");
+                Console.WriteLine("Adapter stand-in " + args[0] + " " + args[1] + " on " + Port + " (" + adapter.pts + ")");
                 Thread.Sleep(Timeout.Infinite);
             }
         }
@@ -85,7 +92,7 @@ namespace AdapterStandIn
             Name = "TelriTra_SPP";
             PassKey = "000000";
             TxPower = 5;
-            BaudIndex = Hardware.EndsWith("U") ? 8 : 3;
+            BaudIndex = Array.IndexOf(Rates, Hardware.EndsWith("U") ? 115200 : 9600);
             StopBits = 1;
             Parity = 0;
             Central = false;
