@@ -1255,13 +1255,13 @@ namespace BLE_SPP_Config
                 try
                 {
 
-                    sPort.BaudRate = BDRATES[comboBox_BaudRate.SelectedIndex];
+                    sPort.BaudRate = System.Convert.ToInt32(comboBox_BaudRate.SelectedItem);
                     sPort.BaudRate = store_baud;
 
                 }
                 catch (System.IO.IOException)
                 {
-                    MessageBox.Show("Fehlerhafte Eingabe!\nEingestellte Baudrate (" + BDRATES[comboBox_BaudRate.SelectedIndex].ToString() +
+                    MessageBox.Show("Fehlerhafte Eingabe!\nEingestellte Baudrate (" + comboBox_BaudRate.SelectedItem.ToString() +
                         ") wird von Ihrem System nicht unterstützt",
                        "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
@@ -1408,7 +1408,7 @@ namespace BLE_SPP_Config
                 {
                 }
 
-                sPort.BaudRate = BDRATES[comboBox_BaudRate.SelectedIndex];
+                sPort.BaudRate = System.Convert.ToInt32(comboBox_BaudRate.SelectedItem);
 
                 string p = STOPB[comboBox_StopBits.SelectedIndex];
                 sPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), p, true);

@@ -138,6 +138,21 @@ namespace BLE_SPP_Config.Tests
         }
 
         [Fact]
+        public void Save_on_an_older_firmware_sets_the_port_to_the_rate_chosen_from_its_shorter_list()
+        {
+            using (var adapter = new Adapter(Hardware, InRange, "1.63"))
+            using (var w = Opened())
+            {
+                w.Get<ComboBox>("comboBox_BaudRate").SelectedItem = "115200";
+                w.Click("button_Write");
+
+                Assert.Contains("Änderungen erfolgreich gespeichert!", w.Messages);
+                Assert.Equal(4, adapter.BaudIndex);
+                Assert.Equal(115200, w.Port.BaudRate);
+            }
+        }
+
+        [Fact]
         public void Refresh_reads_the_settings_again()
         {
             using (var adapter = new Adapter(Hardware, InRange))

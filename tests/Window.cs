@@ -40,8 +40,10 @@ namespace BLE_SPP_Config.Tests
 
         public string Text(string name) => Get<Control>(name).Text;
 
-        public bool PortOpen => ((System.IO.Ports.SerialPort)typeof(Main_Form).GetField("sPort",
-            BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsOpen;
+        public System.IO.Ports.SerialPort Port => (System.IO.Ports.SerialPort)typeof(Main_Form).GetField("sPort",
+            BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        public bool PortOpen => Port.IsOpen;
 
         public void Click(string name) => Get<Button>(name).PerformClick();
 
