@@ -841,6 +841,16 @@ namespace BLE_SPP_Config
             }
         }
 
+        private bool WaitForCts(int ms)//wartet höchstens ms Millisekunden auf CTS
+        {
+            Stopp = false;
+            aTimer.Interval = ms;
+            aTimer.Enabled = true;
+            while (!sPort.CtsHolding && !Stopp) ;
+            aTimer.Enabled = false;
+            return sPort.CtsHolding;
+        }
+
         private void CloseAll()
         {
             button_Refresh.Enabled = false;
@@ -993,7 +1003,7 @@ namespace BLE_SPP_Config
                     Thread.Sleep(2000);
 
                     sPort.RtsEnable = false;
-                    while (!sPort.CtsHolding) ;
+                    if (!WaitForCts(10000)) { Error_Device_Not_Answ(); return; }
                     Thread.Sleep(700);
                 }
                 else
@@ -1004,7 +1014,7 @@ namespace BLE_SPP_Config
                     Thread.Sleep(2000);
 
                     sPort.RtsEnable = false;
-                    while (!sPort.CtsHolding) ;
+                    if (!WaitForCts(10000)) { Error_Device_Not_Answ(); return; }
                     Thread.Sleep(700);
                 }
                 Thread.Sleep(500);
@@ -1099,7 +1109,7 @@ namespace BLE_SPP_Config
 
                 sPort.Write(goScan, 0, goScan.Length);
                 Thread.Sleep(500);
-                while (!sPort.CtsHolding) ;
+                if (!WaitForCts(30000)) return;//timer1 meldet: kein Adapter gefunden
                 Thread.Sleep(200);
 
                 if (ReadPort() > 0)
@@ -1191,6 +1201,9 @@ namespace BLE_SPP_Config
 
                 sPort.Write(connAnswerarray, 0, i + 4);
 
+                Stopp = false;//aTimer beendet das Warten auf die Antworten nach 30s
+                aTimer.Interval = 30000;
+                aTimer.Enabled = true;
                 int k;
                 do
                 {
@@ -1202,7 +1215,7 @@ namespace BLE_SPP_Config
 
                         t = ByteArrayToString(newArray2);
                     }
-                } while (k == 0);
+                } while (k == 0 && !Stopp);
 
                 sPort.RtsEnable = true;
                 Thread.Sleep(5000);
@@ -1222,7 +1235,8 @@ namespace BLE_SPP_Config
                     {
                         Thread.Sleep(5000);
                     }
-                } while (connAnswer == false);
+                } while (connAnswer == false && !Stopp);
+                aTimer.Enabled = false;
                 sPort.RtsEnable = false;
 
                 if (read_all() > 0)
@@ -1504,8 +1518,10 @@ namespace BLE_SPP_Config
             Thread.Sleep(100);
             try
             {
-                while (!sPort.CtsHolding)// warte bis BT-Modul den Reset erledigt hat
+                if (!WaitForCts(10000))// warte bis BT-Modul den Reset erledigt hat
                 {
+                    Error_Device_Not_Answ();
+                    return;
                 }
             }
             catch (UnauthorizedAccessException)

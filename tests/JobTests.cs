@@ -327,6 +327,31 @@ namespace BLE_SPP_Config.Tests
             }
         }
 
+        // Each wait for the adapter ends when it stays silent: the port is closed.
+        [Theory]
+        [InlineData("button_Change", "Das Gerät antwortet nicht!")]
+        [InlineData("button_Reset", "Das Gerät antwortet nicht!")]
+        [InlineData("button_Scan", "Es wurde kein TelriTra SPP BLE Adapter gefunden!")]
+        [InlineData("button_Connect", null)]
+        public void A_silent_adapter_ends_the_wait_and_the_port_closes(string button, string message)
+        {
+            using (var adapter = CentralAdapter(connected: false))
+            using (var w = Opened())
+            {
+                w.Click("button_Scan");
+                adapter.Powered = false;
+                w.Click(button);
+                if (message != null)
+                {
+                    w.WaitFor(message, 5);
+                    Assert.Contains(message, w.Messages);
+                }
+
+                Assert.Equal("Öffnen", w.Text("button_Open"));
+                Assert.False(w.PortOpen);
+            }
+        }
+
         [Fact]
         public void Open_with_no_adapter_closes_the_port_and_says_so_after_30_seconds()
         {
