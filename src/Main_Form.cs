@@ -165,6 +165,13 @@ namespace BLE_SPP_Config
 
         private void button_Connect_Click(object sender, EventArgs e)
         {
+            if (comboBox_ComPort.SelectedItem == null)//kein COM-Port vorhanden
+            {
+                MessageBox.Show("Der COM-Port lässt sich nicht öffnen!", "Fehler",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
             Meldung_Warten(true);
             timer1.Enabled = true;
 

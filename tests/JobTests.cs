@@ -353,6 +353,19 @@ namespace BLE_SPP_Config.Tests
         }
 
         [Fact]
+        public void Open_with_no_port_says_so()
+        {
+            using (var w = new Window())
+            {
+                w.Get<ComboBox>("comboBox_ComPort").Items.Clear();
+                w.Click("button_Open");
+
+                Assert.Equal(new[] { "Der COM-Port lässt sich nicht öffnen!" }, w.Messages);
+                Assert.Equal("Öffnen", w.Text("button_Open"));
+            }
+        }
+
+        [Fact]
         public void Open_with_no_adapter_closes_the_port_and_says_so_after_30_seconds()
         {
             using (new Adapter(Hardware, InRange) { Powered = false })
