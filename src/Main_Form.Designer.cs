@@ -95,7 +95,7 @@ namespace BLE_SPP_Config
             this.button_Open.TabIndex = 2;
             this.button_Open.Text = "Öffnen";
             this.button_Open.UseVisualStyleBackColor = true;
-            this.button_Open.Click += new System.EventHandler(this.button_Connect_Click);
+            this.button_Open.Click += new System.EventHandler(this.button_Open_Click);
             // 
             // comboBox_ComPort
             // 
@@ -553,7 +553,7 @@ namespace BLE_SPP_Config
             this.button_Connect.TabIndex = 17;
             this.button_Connect.Text = "Verbinden";
             this.button_Connect.UseVisualStyleBackColor = true;
-            this.button_Connect.Click += new System.EventHandler(this.button_Connect_Click_1);
+            this.button_Connect.Click += new System.EventHandler(this.button_Connect_Click);
             // 
             // label_BTDevices
             // 

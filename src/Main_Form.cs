@@ -163,7 +163,7 @@ namespace BLE_SPP_Config
             CloseAll();
         }
 
-        private void button_Connect_Click(object sender, EventArgs e)
+        private void button_Open_Click(object sender, EventArgs e)
         {
             if (comboBox_ComPort.SelectedItem == null)//kein COM-Port vorhanden
             {
@@ -1165,7 +1165,7 @@ namespace BLE_SPP_Config
             {}
         }
 
-        private void button_Connect_Click_1(object sender, EventArgs e)
+        private void button_Connect_Click(object sender, EventArgs e)
         {
             try
             {
