@@ -998,7 +998,7 @@ namespace BLE_SPP_Config
             {
                 Meldung_Warten(true);
 
-                int u = 0;
+                int readResult = 0;
                
                 HideButton();
 
@@ -1025,10 +1025,10 @@ namespace BLE_SPP_Config
                     Thread.Sleep(700);
                 }
                 Thread.Sleep(500);
-                u = read_all();
+                readResult = read_all();
                 ShowButton();
                 Meldung_Warten(false);
-                if (u == 1)
+                if (readResult == 1)
                 {
                     MessageBox.Show("Umschalten erfolgreich!", "Erfolgreich",
                MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1043,7 +1043,7 @@ namespace BLE_SPP_Config
             {
                 Meldung_Warten(true);
 
-                int r = 0;
+                int readResult = 0;
 
                 HideButton();
 
@@ -1052,11 +1052,11 @@ namespace BLE_SPP_Config
 
                 if (ReadPort() > 0)
                 {
-                    r = read_all();
+                    readResult = read_all();
                 }
                 ShowButton();
 
-                if (r == 1)
+                if (readResult == 1)
                 {
                     MessageBox.Show("Verbindung erfolgreich getrennt!", "Erfolgreich",
                MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1072,7 +1072,7 @@ namespace BLE_SPP_Config
             {
                 Meldung_Warten(true);
 
-                int q = 0;
+                int readResult = 0;
 
                 HideButton();
 
@@ -1081,11 +1081,11 @@ namespace BLE_SPP_Config
 
                 if (ReadPort() > 0)
                 {
-                    q = read_all();
+                    readResult = read_all();
                 }
                 ShowButton();
 
-                if (q == 1)
+                if (readResult == 1)
                 {
                     MessageBox.Show("Debonding erfolgreich!", "Erfolgreich",
                MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1170,7 +1170,7 @@ namespace BLE_SPP_Config
             try
             {
                 Meldung_Warten(true);
-                int f = 0;
+                int readResult = 0;
                 byte[] connAnswerarray = new byte[20];
                 string t;
                 bool connAnswer = false;//Abfrageschleife beim Verbinden
@@ -1248,12 +1248,12 @@ namespace BLE_SPP_Config
 
                 if (read_all() > 0)
                 {
-                    f = 1;
+                    readResult = 1;
                     ShowButton();
                 }
 
                 Meldung_Warten(false);
-                if (f == 1)
+                if (readResult == 1)
                 {
                     if (textBox_ConnBDA.Visible) MessageBox.Show("Verbunden mit: " + textBox_ConnName.Text + "\nBT-Adresse:" + textBox_ConnBDA.Text, "Erfolgreich",
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1479,12 +1479,12 @@ namespace BLE_SPP_Config
                 {
                 }
             }
-            int vmtlRd_all = read_all();
+            int readResult = read_all();
             ShowButton();
 
             Meldung_Warten(false);
 
-            if (vmtlRd_all == 1)
+            if (readResult == 1)
             {
                 MessageBox.Show("Änderungen erfolgreich gespeichert!", "Erfolgreich",
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1541,13 +1541,13 @@ namespace BLE_SPP_Config
 
             sPort.RtsEnable = false;
 
-            int u = read_all();
+            int readResult = read_all();
 
             ShowButton();
 
             Meldung_Warten(false);
 
-            if (u == 1)
+            if (readResult == 1)
             {
                 MessageBox.Show("Gerät wurde auf Werkseinstellungen zurückgesetzt!",
                     "Erfolgreich", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1609,14 +1609,14 @@ namespace BLE_SPP_Config
 
             HideButton();
 
-            int n = read_all();
+            int readResult = read_all();
 
             ShowButton();
             comboBox_BTDevices.Refresh();
 
             Meldung_Warten(false);
 
-            if (n == 1)
+            if (readResult == 1)
             {
                 MessageBox.Show("Aktualisierung erfolgreich!", "Erfolgreich",
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
