@@ -190,11 +190,9 @@ namespace BLE_SPP_Config
                 sPort.PortName = comboBox_ComPort.SelectedItem.ToString();
                 sPort.BaudRate = 1200;
                 //n.d.s. keine parity gesetzt , dann 8databit, 1stopbit
-                String p = "None";
-                sPort.Parity = (Parity)Enum.Parse(typeof(Parity), p, true);
+                sPort.Parity = Parity.None;
                 sPort.DataBits = 8;
-                p = "One";
-                sPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), p, true);
+                sPort.StopBits = StopBits.One;
                 sPort.RtsEnable = true;
                 sPort.DtrEnable = true;
                 sPort.ReadTimeout = 500;
@@ -1383,9 +1381,7 @@ namespace BLE_SPP_Config
                     return;
                 }
 
-                Boolean TXPO_test = true;
-
-                if (TXPO_test)
+                //Sendeleistung
                 {
                     byte val = System.Convert.ToByte(comboBox_TXPO.SelectedIndex + 0x30);
 
@@ -1410,8 +1406,7 @@ namespace BLE_SPP_Config
 
                 if (val1 > 0x39) //vmtl. 0x39 = 9
                 {
-                    byte val6 = System.Convert.ToByte(0x07);
-                    val1 += val6;
+                    val1 += 7;
                     newArrays[lenn1++] = val1;
                 }
                 else
@@ -1431,11 +1426,9 @@ namespace BLE_SPP_Config
 
                 sPort.BaudRate = System.Convert.ToInt32(comboBox_BaudRate.SelectedItem);
 
-                string p = STOPB[comboBox_StopBits.SelectedIndex];
-                sPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), p, true);
+                sPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), STOPB[comboBox_StopBits.SelectedIndex], true);
 
-                p = PARIT[comboBox_Parity.SelectedIndex];
-                sPort.Parity = (Parity)Enum.Parse(typeof(Parity), p, true);
+                sPort.Parity = (Parity)Enum.Parse(typeof(Parity), PARIT[comboBox_Parity.SelectedIndex], true);
 
 
                 read_all();
@@ -1493,7 +1486,6 @@ namespace BLE_SPP_Config
 
         private void button_Factory_Click(object sender, EventArgs e)
         {
-            string p;
             DialogResult dr = MessageBox.Show("Alle Parameter werden auf die Werkseinstellung zurückgesetzt!",
                 "Rücksetzen auf Werkseinstellung", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dr == DialogResult.No)
@@ -1516,11 +1508,9 @@ namespace BLE_SPP_Config
             //vmtlg.hier wird 'Baudrate' gesetzt nach reset
             if (USBVersion) sPort.BaudRate = 115200;
             else sPort.BaudRate = 9600;
-            p = "None";
-            sPort.Parity = (Parity)Enum.Parse(typeof(Parity), p, true);
+            sPort.Parity = Parity.None;
             sPort.DataBits = 8;
-            p = "One";
-            sPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), p, true);
+            sPort.StopBits = StopBits.One;
 
             Thread.Sleep(100);
             try
@@ -1556,9 +1546,7 @@ namespace BLE_SPP_Config
 
         private bool check_pass(string str)
         {
-            string newValue = str;
-
-            foreach (char c in newValue)
+            foreach (char c in str)
             {
                 if (!Char.IsDigit(c))
                 {
@@ -1570,11 +1558,9 @@ namespace BLE_SPP_Config
 
         private bool check_name(string str)
         {
-            string newValue = str;
-
-            foreach (char c in newValue)
+            foreach (char c in str)
             {
-                if (System.Convert.ToInt16(c) < 32 || System.Convert.ToInt16(c) > 127)
+                if (c < 32 || c > 127)
                 {
 
                     return false;
