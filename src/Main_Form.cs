@@ -585,7 +585,7 @@ namespace BLE_SPP_Config
                                 switch (textBox_Firmware.Text)
                                 {
                                     case "1.64":
-                                        if (sPort.BaudRate == 38400)//bei A4-Firmware kann man bei 38400 BultK den Stoppbit nicht einstellen
+                                        if (sPort.BaudRate == 38400)//bei A4-Firmware kann man bei 38400 Baud den Stoppbit nicht einstellen
                                         {
                                             comboBox_StopBits.SelectedIndex = rx_buf[UART.Length] - 0x30 - 1;
                                         }
@@ -1343,7 +1343,7 @@ namespace BLE_SPP_Config
                     return;
                 }
 
-                //vmtl. Passkey
+                //Passkey
                 t_st = textBox_PassKey.Text;
 
                 if ((t_st.Length == 6) && check_pass(textBox_PassKey.Text))
@@ -1399,12 +1399,12 @@ namespace BLE_SPP_Config
                 //Puffer 30 Bytes Index -> int
                 byte val1 = System.Convert.ToByte(comboBox_BaudRate.SelectedIndex + 0x30);
                 byte val2 = System.Convert.ToByte(comboBox_StopBits.SelectedIndex + 0x30 + 1);
-                byte val3 = System.Convert.ToByte(comboBox_Parity.SelectedIndex + 0x30);//vmtlg. None(0),Odd(1),Even(2)
+                byte val3 = System.Convert.ToByte(comboBox_Parity.SelectedIndex + 0x30);//None(0),Odd(1),Even(2)
 
                 int lenn1 = setUART.Length;
                 Buffer.BlockCopy(setUART, 0, newArrays, 0, lenn1);
 
-                if (val1 > 0x39) //vmtl. 0x39 = 9
+                if (val1 > 0x39) //0x39 = '9'
                 {
                     val1 += 7;
                     newArrays[lenn1++] = val1;
@@ -1505,7 +1505,7 @@ namespace BLE_SPP_Config
 
             sPort.RtsEnable = true;
 
-            //vmtlg.hier wird 'Baudrate' gesetzt nach reset
+            //hier wird die Baudrate nach dem Reset gesetzt
             if (USBVersion) sPort.BaudRate = 115200;
             else sPort.BaudRate = 9600;
             sPort.Parity = Parity.None;
