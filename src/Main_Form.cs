@@ -1169,7 +1169,7 @@ namespace BLE_SPP_Config
             {
                 Meldung_Warten(true);
                 int readResult = 0;
-                byte[] connAnswerarray = new byte[20];
+                byte[] connCommand = new byte[20];
                 string t;
                 bool connAnswer = false;//Abfrageschleife beim Verbinden
                 byte index = 0;
@@ -1178,12 +1178,12 @@ namespace BLE_SPP_Config
 
                 int i = goConn.Length;
 
-                Buffer.BlockCopy(goConn, 0, connAnswerarray, 0, i);
+                Buffer.BlockCopy(goConn, 0, connCommand, 0, i);
 
                 if (comboBox_BTDevices.SelectedIndex < 10)
                 {
-                    connAnswerarray[i] = 0x64;
-                    connAnswerarray[i + 1] = 0x30;
+                    connCommand[i] = 0x64;
+                    connCommand[i + 1] = 0x30;
                     try
                     {
                         index = System.Convert.ToByte(comboBox_BTDevices.SelectedIndex);
@@ -1198,13 +1198,13 @@ namespace BLE_SPP_Config
                         return;
                     }
 
-                    connAnswerarray[i + 2] = index;
-                    connAnswerarray[i + 2] += 0x31;
+                    connCommand[i + 2] = index;
+                    connCommand[i + 2] += 0x31;
 
-                    connAnswerarray[i + 3] += 0x0D;
+                    connCommand[i + 3] += 0x0D;
                 }
 
-                sPort.Write(connAnswerarray, 0, i + 4);
+                sPort.Write(connCommand, 0, i + 4);
 
                 Stopp = false;//aTimer beendet das Warten auf die Antworten nach 30s
                 aTimer.Interval = 30000;
