@@ -16,7 +16,7 @@ namespace BLE_SPP_Config
         private static SerialPort sPort;
         byte[] rx_buf;
         string t_st;
-        int Nam_lengh = 21;
+        int Name_length = 21;
         int rx_len;
         bool Stopp = false;
         bool BaudRateOK = false;
@@ -105,7 +105,7 @@ namespace BLE_SPP_Config
                     comboBox_BaudRate.Items.Add("57600");
                     comboBox_BaudRate.Items.Add("115200");
 
-                    Nam_lengh = 17;
+                    Name_length = 17;
                     break;
 
                 case 0x00A4:
@@ -116,7 +116,7 @@ namespace BLE_SPP_Config
                     comboBox_BaudRate.Items.Add("57600");
                     comboBox_BaudRate.Items.Add("115200");
 
-                    Nam_lengh = 17;
+                    Name_length = 17;
                     break;
 
                 case 0x00A5:
@@ -126,7 +126,7 @@ namespace BLE_SPP_Config
                     comboBox_BaudRate.Items.Add("57600");
                     comboBox_BaudRate.Items.Add("115200");
 
-                    Nam_lengh = 17;
+                    Name_length = 17;
                     break;
 
                 default:
@@ -141,7 +141,7 @@ namespace BLE_SPP_Config
                     comboBox_BaudRate.Items.Add("115200");
                     comboBox_BaudRate.Items.Add("230400");
                     comboBox_BaudRate.Items.Add("256000");
-                    Nam_lengh = 21;
+                    Name_length = 21;
                     break;
             }
         }
@@ -1298,7 +1298,7 @@ namespace BLE_SPP_Config
 
                 string t_st = textBox_Name.Text;
 
-                if ((t_st.Length < Nam_lengh) && (t_st.Length > 0) && check_name(textBox_Name.Text))
+                if ((t_st.Length < Name_length) && (t_st.Length > 0) && check_name(textBox_Name.Text))
                 {
                     newArray = System.Text.Encoding.ASCII.GetBytes(t_st);
                     int lenn = setName.Length;
@@ -1323,7 +1323,7 @@ namespace BLE_SPP_Config
                         textBox_Name.SelectionLength = textBox_Name.Text.Length;
                     }
 
-                    if (Nam_lengh == 21)
+                    if (Name_length == 21)
                     {
                         MessageBox.Show("Fehlerhafte Eingabe!\nMax.20 Zeichen; Buchstaben, Zahlen, Zeichen möglich (ASCII Zeichen 0x20 – 0x7F).\nName nur im Peripheral Modus änderbar!",
                                     "Fehler",
@@ -1453,7 +1453,7 @@ namespace BLE_SPP_Config
             ////////////////////////NAME////////////////////////
             string t_st = textBox_ConnName.Text;
 
-            if (t_st.Length < Nam_lengh)
+            if (t_st.Length < Name_length)
             {
                 newArray = System.Text.Encoding.ASCII.GetBytes(t_st);
                 int lenn = setName.Length;
